@@ -10,7 +10,7 @@ namespace ComputerConfiguration
     /// Read the low-level BIOS information
     /// </summary>
     [Serializable()]
-    public class Bios
+    public partial class Bios
     {
         #region "Fields"
 
@@ -82,6 +82,9 @@ namespace ComputerConfiguration
 
                     tempObj = moutil.GetPropertyValue("SMBIOSBIOSVersion");
                     info.SMBIOSBIOSVersion = (tempObj == null) ? "" : tempObj.ToString();
+
+                    tempObj = moutil.GetPropertyValue("PNPDeviceID");
+                    info.PNPDeviceID = (tempObj == null) ? "" : tempObj.ToString();
 
                     tempObj = moutil.GetPropertyValue("BIOSVersion");
                     if (tempObj == null)

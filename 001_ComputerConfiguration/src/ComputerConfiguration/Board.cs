@@ -10,7 +10,7 @@ namespace ComputerConfiguration
     /// Read the base board information
     /// </summary>
     [Serializable()]
-    public class Board
+    public partial class Board
     {
         #region "Fields"
 
@@ -65,6 +65,12 @@ namespace ComputerConfiguration
 
                     tempObj = moutil.GetPropertyValue("SerialNumber");
                     baseBoard.SerialNumber = (tempObj == null) ? "" : tempObj.ToString();
+
+                    tempObj = moutil.GetPropertyValue("Product");
+                    baseBoard.Product = (tempObj == null) ? "" : tempObj.ToString();
+
+                    tempObj = moutil.GetPropertyValue("PoweredOn");
+                    baseBoard.PoweredOn = (tempObj == null) ? "" : tempObj.ToString();
                 }
 
                 return baseBoard;
