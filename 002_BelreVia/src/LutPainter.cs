@@ -8,7 +8,7 @@ namespace BelreVia
     /// Lays out and paints a colour lookup table: a gradient bar above a strip of stop markers,
     /// each with a value label.
     /// </summary>
-    class LutPainter
+    public class LutPainter
     {
         public LutEntries bins = new LutEntries();
         public Rectangle controlArea = Rectangle.Empty;
@@ -124,9 +124,8 @@ namespace BelreVia
                 }
                 else if (i == bins.Count - 1) // Right most bin
                 {
-                    // With 100 slots, the last marker starts at slot 99; at width 500 that is Left
-                    // + 495, flush with the right edge.
-                    area = new RectangleF(ctrlArea.Left + (totalbins - 1) * marker_width, ctrlArea.Y, marker_width, markers_rect_height);
+                    // Flush with the right edge; at width 500 that is Left + 495.
+                    area = new RectangleF(ctrlArea.Right - marker_width, ctrlArea.Y, marker_width, markers_rect_height);
                 }
                 else
                 {
@@ -241,9 +240,9 @@ namespace BelreVia
             }
             else
             {
-                // The percentage is scaled by the range span; 50% with min 10 and max 30 gives 50
-                // * 20 / 100 = 10.00.
-                double val = bin.BinRange * (customValueMax - customValueMin) / 100.0;
+                // The percentage is mapped into the range; 50% with min 10 and max 30 gives 10 +
+                // 50 * 20 / 100 = 20.00.
+                double val = customValueMin + bin.BinRange * (customValueMax - customValueMin) / 100.0;
                 text = string.Format("{0:0.00}", val);
             }
 
@@ -301,8 +300,9 @@ namespace BelreVia
             // Areas are computed before the ColorBlend is built.
             CalculateAreas(g, r);
 
-            // Shrinks by one pixel so the DrawRectangle outline's right and bottom edges fall
-            // inside r.
+            // The bar fills pntArea, shrunk by one pixel so the DrawRectangle outline's right and
+            // bottom edges fall inside it.
+            r = pntArea;
             r.Height--;
             r.Width--;
 
@@ -316,6 +316,10 @@ namespace BelreVia
 
             g.FillRectangle(brGrad, r);
             g.DrawRectangle(Pens.Black, r);
+
+            DrawBinLines(g, controlArea);
+            DrawBins(controlArea, g);
+            painted = true;
 
             return painted;
         }
