@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CanPaintNeedsGraphicsAndMoreThan50By30Pixels()
+        public void CanPaintNeedsGraphicsAndRoomForTheBarMarkersAndLabels()
         {
             LutPainter painter = Blue40LimeRed();
             using (Bitmap bitmap = new Bitmap(100, 100))
@@ -91,7 +91,8 @@ namespace Tests
                 Assert.False(painter.CanPaint(null, new Rectangle(0, 0, 100, 100)));
                 Assert.False(painter.CanPaint(g, new Rectangle(0, 0, 50, 100)));
                 Assert.False(painter.CanPaint(g, new Rectangle(0, 0, 100, 30)));
-                Assert.True(painter.CanPaint(g, new Rectangle(0, 0, 51, 31)));
+                Assert.False(painter.CanPaint(g, new Rectangle(0, 0, 100, 40)));
+                Assert.True(painter.CanPaint(g, new Rectangle(0, 0, 51, 100)));
             }
         }
     }

@@ -82,7 +82,7 @@ namespace BelreVia
             return totalHeight;
         }
 
-        private void CalculateAreas(Graphics g, Rectangle r)
+        private void CalculateAreas(Graphics g, ref Rectangle r)
         {
             int controlHeight = CalculateMinControlHeight(g, r);
             // Keeps at least 20 pixels for the gradient bar when the given height is too small.
@@ -287,7 +287,8 @@ namespace BelreVia
             if (canPaint)
             {
                 Rectangle org = r;
-                CalculateAreas(g, r);
+                // CalculateAreas enlarges r when it is too short for the labels, markers and bar.
+                CalculateAreas(g, ref r);
                 canPaint = (org == r);
             }
             return canPaint;
@@ -298,7 +299,7 @@ namespace BelreVia
             bool painted = false;
 
             // Areas are computed before the ColorBlend is built.
-            CalculateAreas(g, r);
+            CalculateAreas(g, ref r);
 
             // The bar fills pntArea, shrunk by one pixel so the DrawRectangle outline's right and
             // bottom edges fall inside it.
@@ -315,6 +316,7 @@ namespace BelreVia
             brGrad.InterpolationColors = cb;
 
             g.FillRectangle(brGrad, r);
+            brGrad.Dispose();
             g.DrawRectangle(Pens.Black, r);
 
             DrawBinLines(g, controlArea);
