@@ -32,27 +32,27 @@ namespace ComputerConfiguration
         /// </summary>
         public static CompareResultEnum Compare(Computer computer1, Computer computer2)
         {
-            CompareResultEnum res1, res2, res3, res4, res5, res6;
-            res1 = Cpu.Compare(computer1.CPU, computer2.CPU);
-            res2 = Bios.Compare(computer1.Bios, computer2.Bios);
-            res3 = Display.Compare(computer1.Display, computer2.Display);
-            res4 = Os.Compare(computer1.Os, computer2.Os);
-            res5 = Drive.Compare(computer1.Drive, computer2.Drive);
-            res6 = Board.Compare(computer1.Board, computer2.Board);
-            if (res1 == CompareResultEnum.Identical && res2 == CompareResultEnum.Identical &&
-                res3 == CompareResultEnum.Identical && res4 == CompareResultEnum.Identical && 
-                res5 == CompareResultEnum.Identical && res6 == CompareResultEnum.Identical)
+            CompareResultEnum cpuMatch, biosMatch, displayMatch, osMatch, driveMatch, boardMatch;
+            cpuMatch = Cpu.Compare(computer1.CPU, computer2.CPU);
+            biosMatch = Bios.Compare(computer1.Bios, computer2.Bios);
+            displayMatch = Display.Compare(computer1.Display, computer2.Display);
+            osMatch = Os.Compare(computer1.Os, computer2.Os);
+            driveMatch = Drive.Compare(computer1.Drive, computer2.Drive);
+            boardMatch = Board.Compare(computer1.Board, computer2.Board);
+            if (cpuMatch == CompareResultEnum.Identical && biosMatch == CompareResultEnum.Identical &&
+                displayMatch == CompareResultEnum.Identical && osMatch == CompareResultEnum.Identical && 
+                driveMatch == CompareResultEnum.Identical && boardMatch == CompareResultEnum.Identical)
                 return CompareResultEnum.Identical;
-            if (res1 == CompareResultEnum.CompleteDifferent && res2 == CompareResultEnum.CompleteDifferent
-                && res3 == CompareResultEnum.CompleteDifferent && res4 == CompareResultEnum.CompleteDifferent
-                && res5 == CompareResultEnum.CompleteDifferent && res6 == CompareResultEnum.CompleteDifferent)
+            if (cpuMatch == CompareResultEnum.CompleteDifferent && biosMatch == CompareResultEnum.CompleteDifferent
+                && displayMatch == CompareResultEnum.CompleteDifferent && osMatch == CompareResultEnum.CompleteDifferent
+                && driveMatch == CompareResultEnum.CompleteDifferent && boardMatch == CompareResultEnum.CompleteDifferent)
                 return CompareResultEnum.CompleteDifferent;
             // If CPU, BIOS, display and board each differ, the whole machine is rated different
             // even when the OS and drive match.
-            if ((res1 == CompareResultEnum.CompleteDifferent || res1 ==  CompareResultEnum.ShouldBeDifferent) &&
-                (res2 == CompareResultEnum.CompleteDifferent || res2 == CompareResultEnum.ShouldBeDifferent) &&
-                (res3 == CompareResultEnum.CompleteDifferent || res3 == CompareResultEnum.ShouldBeDifferent) &&
-                (res6 == CompareResultEnum.CompleteDifferent || res6 == CompareResultEnum.ShouldBeDifferent))
+            if ((cpuMatch == CompareResultEnum.CompleteDifferent || cpuMatch ==  CompareResultEnum.ShouldBeDifferent) &&
+                (biosMatch == CompareResultEnum.CompleteDifferent || biosMatch == CompareResultEnum.ShouldBeDifferent) &&
+                (displayMatch == CompareResultEnum.CompleteDifferent || displayMatch == CompareResultEnum.ShouldBeDifferent) &&
+                (boardMatch == CompareResultEnum.CompleteDifferent || boardMatch == CompareResultEnum.ShouldBeDifferent))
                 return CompareResultEnum.ShouldBeDifferent;
             // Any other mix, for example only the display changed, is a partial match.
             return CompareResultEnum.PartialMatching;
@@ -65,17 +65,17 @@ namespace ComputerConfiguration
         /// </summary>
         public static Computer ReadComputer()
         {
-            Computer compute = new Computer();
-            compute.Bios = Bios.ReadBIOS();
-            compute.Board = Board.ReadBASEBOARD();
-            compute.CPU = Cpu.ReadCPU();
-            compute.Display = Display.ReadDISPLAY();
-            compute.Drive = Drive.ReadHARDDRIVE();
-            compute.Os = Os.ReadOS();
-            if (compute.Bios == null || compute.Board == null || compute.CPU == null ||
-            compute.Display == null || compute.Drive == null || compute.Os == null)
+            Computer computer = new Computer();
+            computer.Bios = Bios.ReadBIOS();
+            computer.Board = Board.ReadBASEBOARD();
+            computer.CPU = Cpu.ReadCPU();
+            computer.Display = Display.ReadDISPLAY();
+            computer.Drive = Drive.ReadHARDDRIVE();
+            computer.Os = Os.ReadOS();
+            if (computer.Bios == null || computer.Board == null || computer.CPU == null ||
+            computer.Display == null || computer.Drive == null || computer.Os == null)
                 return null;
-           return compute;
+           return computer;
         }
     }
 
