@@ -65,8 +65,6 @@ namespace BelreVia
         /// </summary>
         private int CalculateMinControlHeight(Graphics g, Rectangle r)
         {
-            int h = r.Height / 2;
-
             //measure text
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Near;
@@ -105,11 +103,9 @@ namespace BelreVia
         private void CalculateBinAreas()
         {
             Rectangle ctrlArea = controlArea;
-            int totalbins = MAX_BINS; // fixed
-
             // Marker width is one hundredth of the strip, capped at 5 pixels; a 500 pixel strip
             // gives min(5, 5) = 5.
-            float marker_width = Math.Min((float)ctrlArea.Width / (float)totalbins, 5.0f);
+            float marker_width = Math.Min((float)ctrlArea.Width / MAX_BINS, 5.0f);
             float pixels_in_one_percent = (float)ctrlArea.Width / 100.0f;
             float markers_rect_height = 15.0f;
 
@@ -207,9 +203,8 @@ namespace BelreVia
         {                      
             if (drawBinLineMarks == true)
             {
-                int divisions = MAX_DIVISIONS;
-                float w = (float)binArea.Width / (float)divisions;
-                for (int i = 0; i < divisions; i++)
+                float w = (float)binArea.Width / MAX_DIVISIONS;
+                for (int i = 0; i < MAX_DIVISIONS; i++)
                 {
                     float x = binArea.Left + i * w;                    
                     g.DrawLine(Pens.Black, x, binArea.Top, x, binArea.Bottom);                    
@@ -296,8 +291,6 @@ namespace BelreVia
 
         public bool PaintTo(Graphics g, Rectangle r)
         {
-            bool painted = false;
-
             // Areas are computed before the ColorBlend is built.
             CalculateAreas(g, ref r);
 
@@ -321,9 +314,7 @@ namespace BelreVia
 
             DrawBinLines(g, controlArea);
             DrawBins(controlArea, g);
-            painted = true;
-
-            return painted;
+            return true;
         }
 
         /// <summary>
